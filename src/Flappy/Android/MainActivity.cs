@@ -60,7 +60,7 @@ namespace Flappy.Android
             lbView.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
             var linearLayout = lbView;
             linearLayout.SetGravity(GravityFlags.Start);
-            AdView mBannerAd = new AdView(this);
+            AdView mBannerAd = google = new AdView(this);
             // Unit and size are drawn independently, each uniformly from five entries, giving up
             // to 25 combinations.
             mBannerAd.AdUnitId = units[new System.Random().Next(units.Length)];
