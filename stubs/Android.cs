@@ -55,7 +55,7 @@ namespace Android.Content.PM
 {
     public enum LaunchMode { SingleTask = 2 }
 
-    public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128 }
+    public enum ConfigChanges { Keyboard = 16, KeyboardHidden = 32, Orientation = 128, ScreenSize = 1024 }
 }
 
 namespace Android.OS

@@ -17,10 +17,10 @@ using Xamarin.Essentials;
 namespace Flappy.Android
 {
     /// <summary>
-    /// Orientation and keyboard changes are in ConfigurationChanges, so rotating does not recreate
-    /// the activity, the game or its ads.
+    /// Orientation, screen size and keyboard changes are in ConfigurationChanges, so rotating does not
+    /// recreate the activity, the game or its ads.
     /// </summary>
-    [Activity(Label = "Jump Parrot", MainLauncher = true, Icon = "@drawable/ic_launcher", Theme = "@style/Theme.Splash", AlwaysRetainTaskState = true, LaunchMode = LaunchMode.SingleTask, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Orientation)]
+    [Activity(Label = "Jump Parrot", MainLauncher = true, Icon = "@drawable/ic_launcher", Theme = "@style/Theme.Splash", AlwaysRetainTaskState = true, LaunchMode = LaunchMode.SingleTask, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class MainActivity : AndroidGameActivity
     {
         FlappyGame g;
