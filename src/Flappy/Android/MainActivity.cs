@@ -63,8 +63,9 @@ namespace Flappy.Android
             AdView mBannerAd = google = new AdView(this);
             // Unit and size are drawn independently, each uniformly from five entries, giving up
             // to 25 combinations.
-            mBannerAd.AdUnitId = units[new System.Random().Next(units.Length)];
-            mBannerAd.AdSize = adsizes[new System.Random().Next(adsizes.Length)];
+            var random = new System.Random();
+            mBannerAd.AdUnitId = units[random.Next(units.Length)];
+            mBannerAd.AdSize = adsizes[random.Next(adsizes.Length)];
             var myAdView = mBannerAd;
             myAdView.LoadAd(request.Build());
             myAdView.AdListener = new CustomAdListener(this, "Banner");
