@@ -137,8 +137,8 @@ namespace Flappy.Android
                 g.GoBack -= G_GoBack;
                 g.PointScored -= G_PointScored;
 
-                g.Dispose();
                 g.Exit();
+                g.Dispose();
 
                 google?.Destroy();
             }
