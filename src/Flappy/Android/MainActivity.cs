@@ -25,7 +25,7 @@ namespace Flappy.Android
     {
         FlappyGame g;
 
-        AdView google;
+        AdView banner;
 
         AdRequest.Builder request;
 
@@ -55,23 +55,21 @@ namespace Flappy.Android
             Xamarin.Essentials.Platform.Init(this, bundle);
             g = new FlappyGame();
             var view = (View)g.Services.GetService(typeof(View));
-            var lbView = new LinearLayout(this) { Orientation = Orientation.Vertical };
+            var linearLayout = new LinearLayout(this) { Orientation = Orientation.Vertical };
             // -1 is MatchParent, so the column fills the screen both ways.
-            lbView.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
-            var linearLayout = lbView;
+            linearLayout.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
             linearLayout.SetGravity(GravityFlags.Start);
-            AdView mBannerAd = google = new AdView(this);
+            banner = new AdView(this);
             // Unit and size are drawn independently, each uniformly from five entries, giving up
             // to 25 combinations.
             var random = new System.Random();
-            mBannerAd.AdUnitId = units[random.Next(units.Length)];
-            mBannerAd.AdSize = adsizes[random.Next(adsizes.Length)];
-            var myAdView = mBannerAd;
-            myAdView.LoadAd(request.Build());
-            myAdView.AdListener = new CustomAdListener(this, "Banner");
+            banner.AdUnitId = units[random.Next(units.Length)];
+            banner.AdSize = adsizes[random.Next(adsizes.Length)];
+            banner.LoadAd(request.Build());
+            banner.AdListener = new CustomAdListener(this, "Banner");
             // The vertical layout stacks views in insertion order, so the banner sits above the
             // game view.
-            linearLayout.AddView(myAdView);
+            linearLayout.AddView(banner);
             linearLayout.AddView(view);
             SetContentView(linearLayout);
 
@@ -140,7 +138,7 @@ namespace Flappy.Android
                 g.Exit();
                 g.Dispose();
 
-                google?.Destroy();
+                banner?.Destroy();
             }
             catch (Exception)
             {
