@@ -13,7 +13,7 @@ namespace Flappy.Tests;
 /// </summary>
 public class FlappyTests
 {
-    static readonly FieldInfo GameField = typeof(MainActivity).GetField("g", BindingFlags.NonPublic | BindingFlags.Instance);
+    static readonly FieldInfo GameField = typeof(MainActivity).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance);
     static readonly StringWriter LaunchOutput = new();
     static readonly MainActivity Launched, Played, Ruled;
     readonly StringWriter output = new();

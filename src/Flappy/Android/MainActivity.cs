@@ -23,7 +23,7 @@ namespace Flappy.Android
     [Activity(Label = "Jump Parrot", MainLauncher = true, Icon = "@drawable/ic_launcher", Theme = "@style/Theme.Splash", AlwaysRetainTaskState = true, LaunchMode = LaunchMode.SingleTask, ConfigurationChanges = ConfigChanges.Keyboard | ConfigChanges.KeyboardHidden | ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class MainActivity : AndroidGameActivity
     {
-        FlappyGame g;
+        FlappyGame game;
 
         AdView banner;
 
@@ -53,8 +53,8 @@ namespace Flappy.Android
 
             // Xamarin.Essentials must be initialised before ShareGame calls Share.RequestAsync.
             Xamarin.Essentials.Platform.Init(this, bundle);
-            g = new FlappyGame();
-            var view = (View)g.Services.GetService(typeof(View));
+            game = new FlappyGame();
+            var view = (View)game.Services.GetService(typeof(View));
             var linearLayout = new LinearLayout(this) { Orientation = Orientation.Vertical };
             // -1 is MatchParent, so the column fills the screen both ways.
             linearLayout.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
@@ -75,12 +75,12 @@ namespace Flappy.Android
 
 
 
-            g.VibratePhone += VibrateDevice;
-            g.Share += ShareGame;
-            g.GoBack += G_GoBack;
-            g.PointScored += G_PointScored;
+            game.VibratePhone += VibrateDevice;
+            game.Share += ShareGame;
+            game.GoBack += Game_GoBack;
+            game.PointScored += Game_PointScored;
 
-            g?.Run();
+            game?.Run();
             // A failure while setting up the interstitial is only reported to Crashes, so OnCreate
             // goes on to the review request.
             try
@@ -125,18 +125,18 @@ namespace Flappy.Android
             // failure.
             try
             {
-                if (g == null)
+                if (game == null)
                     return;
 
                 // Game events are unhooked before the game is disposed, so they no longer reach
                 // this activity.
-                g.VibratePhone -= VibrateDevice;
-                g.Share -= ShareGame;
-                g.GoBack -= G_GoBack;
-                g.PointScored -= G_PointScored;
+                game.VibratePhone -= VibrateDevice;
+                game.Share -= ShareGame;
+                game.GoBack -= Game_GoBack;
+                game.PointScored -= Game_PointScored;
 
-                g.Exit();
-                g.Dispose();
+                game.Exit();
+                game.Dispose();
 
                 banner?.Destroy();
             }
@@ -146,10 +146,10 @@ namespace Flappy.Android
             base.OnDestroy();
         }
 
-        private void G_PointScored(object sender, EventArgs e)
+        private void Game_PointScored(object sender, EventArgs e)
         {
         }
-        private void G_GoBack(object sender, EventArgs e)
+        private void Game_GoBack(object sender, EventArgs e)
         {
             OnBackPressed();
         }
