@@ -28,8 +28,7 @@ public class FlappyTests
 
     public FlappyTests() => Console.SetOut(output);
 
-    // Create returns when the window closes, so a timer closes it, reading locals alone: statics
-    // would wait for this class's initialiser.
+    // A timer closes the window, so Create returns; it reads locals, as statics wait for the initialiser.
     static MainActivity Start()
     {
         var activity = new MainActivity();
