@@ -29,10 +29,10 @@ namespace Flappy.Android
 
         AdRequest.Builder request;
 
-        AdSize[] adsizes = { AdSize.Banner, AdSize.FullBanner, AdSize.LargeBanner, AdSize.MediumRectangle, AdSize.SmartBanner };
+        AdSize[] adSizes = { AdSize.Banner, AdSize.FullBanner, AdSize.LargeBanner, AdSize.MediumRectangle, AdSize.SmartBanner };
 
-        string[] units = { "BANNER_AD_UNIT_ID_1", "BANNER_AD_UNIT_ID_2", "BANNER_AD_UNIT_ID_3", "BANNER_AD_UNIT_ID_4", "BANNER_AD_UNIT_ID_5" };
-        string[] inter = { "INTERSTITIAL_AD_UNIT_ID_1", "INTERSTITIAL_AD_UNIT_ID_2", "INTERSTITIAL_AD_UNIT_ID_3", "INTERSTITIAL_AD_UNIT_ID_4", "INTERSTITIAL_AD_UNIT_ID_5" };
+        string[] bannerUnits = { "BANNER_AD_UNIT_ID_1", "BANNER_AD_UNIT_ID_2", "BANNER_AD_UNIT_ID_3", "BANNER_AD_UNIT_ID_4", "BANNER_AD_UNIT_ID_5" };
+        string[] interstitialUnits = { "INTERSTITIAL_AD_UNIT_ID_1", "INTERSTITIAL_AD_UNIT_ID_2", "INTERSTITIAL_AD_UNIT_ID_3", "INTERSTITIAL_AD_UNIT_ID_4", "INTERSTITIAL_AD_UNIT_ID_5" };
 
 
         public string status { get; private set; }
@@ -63,8 +63,8 @@ namespace Flappy.Android
             // Unit and size are drawn independently, each uniformly from five entries, giving up
             // to 25 combinations.
             var random = new System.Random();
-            banner.AdUnitId = units[random.Next(units.Length)];
-            banner.AdSize = adsizes[random.Next(adsizes.Length)];
+            banner.AdUnitId = bannerUnits[random.Next(bannerUnits.Length)];
+            banner.AdSize = adSizes[random.Next(adSizes.Length)];
             banner.LoadAd(request.Build());
             banner.AdListener = new CustomAdListener(this, "Banner");
             // The vertical layout stacks views in insertion order, so the banner sits above the
@@ -86,7 +86,7 @@ namespace Flappy.Android
             try
             {
                 interstitialAd = new InterstitialAd(this);
-                interstitialAd.AdUnitId = inter[new System.Random().Next(inter.Length)];
+                interstitialAd.AdUnitId = interstitialUnits[new System.Random().Next(interstitialUnits.Length)];
                 interstitialAd.LoadAd(request.Build());
                 interstitialAd.AdListener = new CustomAdListener(this, "Intstitial");
                 interstitialAd.RewardedVideoAdLoaded += InterstitialAd_RewardedVideoAdLoaded;
