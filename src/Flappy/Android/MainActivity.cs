@@ -186,9 +186,9 @@ namespace Flappy.Android
 
         void VibrateDevice(object sender, EventArgs e)
         {
-            var v = (Vibrator)GetSystemService(Context.VibratorService);
+            var vibrator = (Vibrator)GetSystemService(Context.VibratorService);
             // The vibration lasts 100 milliseconds.
-            v.Vibrate(100);
+            vibrator.Vibrate(100);
         }
 
         /// <summary>
