@@ -1,5 +1,5 @@
 // Stand-ins for Google's ads, App Center, store review and Xamarin.Essentials, none served for .NET
-// here. Each prints what it is asked; with no ads, each load is answered "no fill" (3).
+// here. Each prints what it is asked; every ad load gets "no fill" (3).
 using Android.App;
 using Android.Content;
 using Android.OS;

@@ -45,12 +45,12 @@ public class FlappyGame : Game
 
     float Scale => GraphicsDevice.Viewport.Width / (float)Width;
 
-    Rectangle Bird => new Rectangle(BirdX, (int)Y - BirdSize / 2, BirdSize, BirdSize);
+    Rectangle Bird => new(BirdX, (int)Y - BirdSize / 2, BirdSize, BirdSize);
 
-    static Rectangle[] Walls(Vector2 pipe) => new[]
+    static Rectangle[] Walls(Vector2 pipe) => new Rectangle[]
     {
-        new Rectangle((int)pipe.X, 0, PipeWidth, (int)pipe.Y - GapHeight / 2),
-        new Rectangle((int)pipe.X, (int)pipe.Y + GapHeight / 2, PipeWidth, Height)
+        new((int)pipe.X, 0, PipeWidth, (int)pipe.Y - GapHeight / 2),
+        new((int)pipe.X, (int)pipe.Y + GapHeight / 2, PipeWidth, Height)
     };
 
     protected override void LoadContent()
