@@ -56,8 +56,7 @@ namespace Flappy.Android
             game = new FlappyGame();
             var view = (View)game.Services.GetService(typeof(View));
             var linearLayout = new LinearLayout(this) { Orientation = Orientation.Vertical };
-            // -1 is MatchParent, so the column fills the screen both ways.
-            linearLayout.LayoutParameters = new ViewGroup.LayoutParams(-1, -1);
+            linearLayout.LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             linearLayout.SetGravity(GravityFlags.Start);
             banner = new AdView(this);
             // Unit and size are drawn independently, each uniformly from five entries, giving up
