@@ -79,7 +79,7 @@ namespace Flappy.Android
             game.GoBack += Game_GoBack;
             game.PointScored += Game_PointScored;
 
-            game?.Run();
+            game.Run();
             // A failure while setting up the interstitial is only reported to Crashes, so OnCreate
             // goes on to the review request.
             try
